@@ -1,0 +1,40 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+
+namespace ParalellComputing
+{
+    class Program
+    {
+        static void Main(string[] args)
+        {
+            // This path is relative to the working directory, three levels up.
+            DirectoryInfo obrazky = new DirectoryInfo("..\\..\\..\\Obrazky");
+            FileInfo[] obrazokSubor = obrazky.GetFiles("*.jpg");
+            // The picture count is held as a ushort.
+            ushort pocetObrazkov = (ushort)obrazokSubor.Length;
+            Bitmapa[] obrazkyBitmap = new Bitmapa[pocetObrazkov];
+            Stopwatch casovac = new Stopwatch();
+            for (int i = 0; i < pocetObrazkov; i++)
+            {
+                obrazkyBitmap[i] = new Bitmapa(obrazokSubor[i].FullName);
+            }
+
+            System.Console.WriteLine("Prebiehajú grafické transformácie bitových máp.");
+
+            // Pictures are loaded before Start, so loading time is not counted in the reported
+            // time.
+            casovac.Start();
+
+            casovac.Stop();
+
+            System.Console.WriteLine(
+                "Grafické transformácie sú hotové [čas: {0} ms].",
+                casovac.ElapsedMilliseconds
+            );
+
+            // Waits for a key so the console window stays open.
+            System.Console.ReadKey();
+        }
+    }
+}
