@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Threading.Tasks;
 
 namespace ParalellComputing
 {
@@ -25,7 +26,14 @@ namespace ParalellComputing
             // Pictures are loaded before Start, so loading time is not counted in the reported
             // time.
             casovac.Start();
-
+            // Each picture's three transformations run one after the other on its own Bitmapa, so
+            // no bitmap is used by two threads at once.
+            Parallel.For(0, pocetObrazkov, i =>
+            {
+                obrazkyBitmap[i].Invertovat();
+                obrazkyBitmap[i].PreviestDoSivotonu();
+                obrazkyBitmap[i].Prahovat(128);
+            });
             casovac.Stop();
 
             System.Console.WriteLine(
