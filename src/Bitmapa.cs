@@ -1,5 +1,6 @@
 using System.IO;
 using System.Drawing;
+using System.Drawing.Imaging;
 
 namespace ParalellComputing
 {
@@ -20,9 +21,12 @@ namespace ParalellComputing
         /// </summary>
         public void Invertovat()
         {
-            // Each operation works on a clone, so the loaded picture stays unchanged and every
-            // operation starts from the original.
-            Bitmap novaBitMap = (Bitmap)bitovaMapa.Clone();
+            // Each operation works on a copy, so the loaded picture stays unchanged and every
+            // operation starts from the original. An indexed picture, such as a greyscale JPEG,
+            // refuses SetPixel, so it is drawn into a 32-bit copy; any other is cloned, as drawing
+            // would round the colours of semi-transparent pixels.
+            Bitmap novaBitMap = ((bitovaMapa.PixelFormat & PixelFormat.Indexed) != 0)
+                ? new Bitmap(bitovaMapa) : (Bitmap)bitovaMapa.Clone();
 
             for (int w = 0; w < novaBitMap.Width; w++)
             {
@@ -37,9 +41,11 @@ namespace ParalellComputing
             FileInfo obrazok = new FileInfo(subor);
             string adresar = obrazok.DirectoryName;
             // CreateDirectory also succeeds when the folder already exists. The copy keeps the
-            // source file name in the subfolder, so the original is not overwritten.
+            // source file name in the subfolder, so the original is not overwritten. It is saved in
+            // the source's format, which a drawn copy doesn't keep, and then released.
             string path = Directory.CreateDirectory(adresar + "\\Inverzia").FullName;
-            novaBitMap.Save(Path.Combine(path, obrazok.Name));
+            novaBitMap.Save(Path.Combine(path, obrazok.Name), bitovaMapa.RawFormat);
+            novaBitMap.Dispose();
         }
 
         /// <summary>
@@ -47,7 +53,8 @@ namespace ParalellComputing
         /// </summary>
         public void PreviestDoSivotonu()
         {
-            Bitmap novaBitMap = (Bitmap)bitovaMapa.Clone();
+            Bitmap novaBitMap = ((bitovaMapa.PixelFormat & PixelFormat.Indexed) != 0)
+                ? new Bitmap(bitovaMapa) : (Bitmap)bitovaMapa.Clone();
             for (int w = 0; w < novaBitMap.Width; w++)
             {
                 for (int h = 0; h < novaBitMap.Height; h++)
@@ -62,7 +69,8 @@ namespace ParalellComputing
             FileInfo obrazok = new FileInfo(subor);
             string adresar = obrazok.DirectoryName;
             string path = Directory.CreateDirectory(adresar + "\\Sivoton").FullName;
-            novaBitMap.Save(Path.Combine(path, obrazok.Name));
+            novaBitMap.Save(Path.Combine(path, obrazok.Name), bitovaMapa.RawFormat);
+            novaBitMap.Dispose();
         }
         
         /// <summary>
@@ -71,7 +79,8 @@ namespace ParalellComputing
         /// <param name="prah"> Prah podľa ktorého sa posudzuje čierna farba </param>
         public void Prahovat(int prah)
         {
-            Bitmap novaBitMap = (Bitmap)bitovaMapa.Clone();
+            Bitmap novaBitMap = ((bitovaMapa.PixelFormat & PixelFormat.Indexed) != 0)
+                ? new Bitmap(bitovaMapa) : (Bitmap)bitovaMapa.Clone();
             for (int w = 0; w < novaBitMap.Width; w++)
             {
                 for (int h = 0; h < novaBitMap.Height; h++)
@@ -89,7 +98,8 @@ namespace ParalellComputing
             FileInfo obrazok = new FileInfo(subor);
             string adresar = obrazok.DirectoryName;
             string path = Directory.CreateDirectory(adresar + "\\Prahovanie").FullName;
-            novaBitMap.Save(Path.Combine(path, obrazok.Name));
+            novaBitMap.Save(Path.Combine(path, obrazok.Name), bitovaMapa.RawFormat);
+            novaBitMap.Dispose();
         }
     }
 }

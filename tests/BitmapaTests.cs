@@ -98,5 +98,29 @@ namespace ParalellComputing.Tests
             Color c = Transformovat(Color.FromArgb(128, 129, 0), b => b.Prahovat(128), "Prahovanie");
             Assert.Equal(Color.FromArgb(0, 255, 0).ToArgb(), c.ToArgb());
         }
+
+        [Fact]
+        public void TransformationsWorkOnAnIndexedPictureLikeAGreyscaleJpeg()
+        {
+            string adresar = NovyAdresar();
+            string subor = Path.Combine(adresar, "obrazok.png");
+            using (Bitmap obrazok = new Bitmap(1, 1, PixelFormat.Format8bppIndexed))
+            {
+                // Its one pixel takes palette entry 0, black.
+                obrazok.Save(subor, ImageFormat.Png);
+            }
+            Bitmapa bitmapa = new Bitmapa(subor);
+            bitmapa.Invertovat();
+            bitmapa.PreviestDoSivotonu();
+            bitmapa.Prahovat(128);
+            foreach (string podadresar in new[] { "Inverzia", "Sivoton", "Prahovanie" })
+            {
+                using (Bitmap kopia = new Bitmap(Path.Combine(adresar, podadresar, "obrazok.png")))
+                {
+                    Color farba = podadresar == "Inverzia" ? Color.White : Color.Black;
+                    Assert.Equal(farba.ToArgb(), kopia.GetPixel(0, 0).ToArgb());
+                }
+            }
+        }
     }
 }
