@@ -7,12 +7,23 @@ namespace ParalellComputing
     class Bitmapa
     {
         Bitmap bitovaMapa;
+        ImageFormat format;
         string subor;
 
         public Bitmapa(string subor)
         {
             // GDI+ keeps the source file open for as long as this bitmap exists.
             bitovaMapa = new Bitmap(subor);
+            format = bitovaMapa.RawFormat;
+            // An indexed picture, such as a greyscale JPEG, refuses SetPixel, so it is drawn once
+            // into a 32-bit copy; any other stays as loaded, as drawing would round the colours of
+            // semi-transparent pixels.
+            if ((bitovaMapa.PixelFormat & PixelFormat.Indexed) != 0)
+            {
+                Bitmap nacitana = bitovaMapa;
+                bitovaMapa = new Bitmap(nacitana);
+                nacitana.Dispose();
+            }
             this.subor = subor;
         }
 
@@ -21,12 +32,9 @@ namespace ParalellComputing
         /// </summary>
         public void Invertovat()
         {
-            // Each operation works on a copy, so the loaded picture stays unchanged and every
-            // operation starts from the original. An indexed picture, such as a greyscale JPEG,
-            // refuses SetPixel, so it is drawn into a 32-bit copy; any other is cloned, as drawing
-            // would round the colours of semi-transparent pixels.
-            Bitmap novaBitMap = ((bitovaMapa.PixelFormat & PixelFormat.Indexed) != 0)
-                ? new Bitmap(bitovaMapa) : (Bitmap)bitovaMapa.Clone();
+            // Each operation works on a clone, so the loaded picture stays unchanged and every
+            // operation starts from the original.
+            Bitmap novaBitMap = (Bitmap)bitovaMapa.Clone();
 
             for (int w = 0; w < novaBitMap.Width; w++)
             {
@@ -42,9 +50,9 @@ namespace ParalellComputing
             string adresar = obrazok.DirectoryName;
             // CreateDirectory also succeeds when the folder already exists. The copy keeps the
             // source file name in the subfolder, so the original is not overwritten. It is saved in
-            // the source's format, which a drawn copy doesn't keep, and then released.
+            // the format the picture was loaded in, and then released.
             string path = Directory.CreateDirectory(adresar + "\\Inverzia").FullName;
-            novaBitMap.Save(Path.Combine(path, obrazok.Name), bitovaMapa.RawFormat);
+            novaBitMap.Save(Path.Combine(path, obrazok.Name), format);
             novaBitMap.Dispose();
         }
 
@@ -53,8 +61,7 @@ namespace ParalellComputing
         /// </summary>
         public void PreviestDoSivotonu()
         {
-            Bitmap novaBitMap = ((bitovaMapa.PixelFormat & PixelFormat.Indexed) != 0)
-                ? new Bitmap(bitovaMapa) : (Bitmap)bitovaMapa.Clone();
+            Bitmap novaBitMap = (Bitmap)bitovaMapa.Clone();
             for (int w = 0; w < novaBitMap.Width; w++)
             {
                 for (int h = 0; h < novaBitMap.Height; h++)
@@ -69,7 +76,7 @@ namespace ParalellComputing
             FileInfo obrazok = new FileInfo(subor);
             string adresar = obrazok.DirectoryName;
             string path = Directory.CreateDirectory(adresar + "\\Sivoton").FullName;
-            novaBitMap.Save(Path.Combine(path, obrazok.Name), bitovaMapa.RawFormat);
+            novaBitMap.Save(Path.Combine(path, obrazok.Name), format);
             novaBitMap.Dispose();
         }
         
@@ -79,8 +86,7 @@ namespace ParalellComputing
         /// <param name="prah"> Prah podľa ktorého sa posudzuje čierna farba </param>
         public void Prahovat(int prah)
         {
-            Bitmap novaBitMap = ((bitovaMapa.PixelFormat & PixelFormat.Indexed) != 0)
-                ? new Bitmap(bitovaMapa) : (Bitmap)bitovaMapa.Clone();
+            Bitmap novaBitMap = (Bitmap)bitovaMapa.Clone();
             for (int w = 0; w < novaBitMap.Width; w++)
             {
                 for (int h = 0; h < novaBitMap.Height; h++)
@@ -98,7 +104,7 @@ namespace ParalellComputing
             FileInfo obrazok = new FileInfo(subor);
             string adresar = obrazok.DirectoryName;
             string path = Directory.CreateDirectory(adresar + "\\Prahovanie").FullName;
-            novaBitMap.Save(Path.Combine(path, obrazok.Name), bitovaMapa.RawFormat);
+            novaBitMap.Save(Path.Combine(path, obrazok.Name), format);
             novaBitMap.Dispose();
         }
     }
