@@ -21,7 +21,7 @@ namespace ParalellComputing
                 obrazkyBitmap[i] = new Bitmapa(obrazokSubor[i].FullName);
             }
 
-            System.Console.WriteLine("Prebiehajú grafické transformácie bitových máp.");
+            Console.WriteLine("Prebiehajú grafické transformácie bitových máp.");
 
             // Pictures are loaded before Start, so loading time is not counted in the reported
             // time.
@@ -36,13 +36,13 @@ namespace ParalellComputing
             });
             casovac.Stop();
 
-            System.Console.WriteLine(
+            Console.WriteLine(
                 "Grafické transformácie sú hotové [čas: {0} ms].",
                 casovac.ElapsedMilliseconds
             );
 
             // Waits for a key so the console window stays open.
-            System.Console.ReadKey();
+            Console.ReadKey();
         }
     }
 }
