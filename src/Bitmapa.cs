@@ -95,9 +95,9 @@ namespace ParalellComputing
                     // The comparison is strict, so a channel equal to prah becomes 0. Channels are
                     // tested separately, so a pixel can end up in any of eight colours. prah 255
                     // gives all black; a negative prah gives all white.
-                    int vysledokR = ((c.R > prah) ? 255 : 0);
-                    int vysledokG = ((c.G > prah) ? 255 : 0);
-                    int vysledokB = ((c.B > prah) ? 255 : 0);
+                    int vysledokR = c.R > prah ? 255 : 0;
+                    int vysledokG = c.G > prah ? 255 : 0;
+                    int vysledokB = c.B > prah ? 255 : 0;
                     novaBitMap.SetPixel(w, h, Color.FromArgb(vysledokR, vysledokG, vysledokB));
                 }
             }
